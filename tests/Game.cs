@@ -36,8 +36,14 @@ static class Game
     {
         Program.Start();
         Play("click Main PlayGame", "wait 1.2");
-        Play(chests.Take(chestCount).SelectMany(c => c).ToArray());
+        for (int i = 0; i < chestCount; i++)
+        {
+            OpenChest(i);
+        }
     }
+
+    /// <summary>Walks to the chest of that index, from where the one before was opened, and opens it.</summary>
+    public static void OpenChest(int index) => Play(chests[index]);
 
     /// <summary>Starts in the overworld, as the save point loads it.</summary>
     public static OverworldManager Overworld()
