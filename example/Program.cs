@@ -41,7 +41,9 @@ public static class Program
                 Frames(Seconds(words[2]), words[1].Split(',').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray());
                 break;
             case "press" when words.Length == 2:
+                // Held for one frame, then let go for one, so that presses in a row each count.
                 Frames(1, Enum.Parse<KeyCode>(words[1], true));
+                Frames(1);
                 break;
             case "wait" when words.Length == 2:
                 Frames(Seconds(words[1]));

@@ -45,10 +45,11 @@ static class Game
     /// <summary>Walks to the chest of that index, from where the one before was opened, and opens it.</summary>
     public static void OpenChest(int index) => Play(chests[index]);
 
-    /// <summary>Starts in the overworld, as the save point loads it.</summary>
+    /// <summary>Starts in the overworld, as the save point loads it, with a fixed random seed.</summary>
     public static OverworldManager Overworld()
     {
         Program.Start();
+        UnityEngine.Random.InitState(3);
         Engine.Reset("Overworld");
         Engine.Step();
         return Get<OverworldManager>("Level2");

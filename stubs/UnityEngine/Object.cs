@@ -22,6 +22,8 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live<Component>().OfType<T>().ToArray();
+
         public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add((obj, Time.time + t));
 
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Copy(original as GameObject);
