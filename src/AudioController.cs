@@ -90,14 +90,16 @@ public class AudioController : MonoBehaviour
     /// </summary>
     IEnumerator sfxPlay(AudioClip sfx) {
         if (enSFX) {
-            if (enMusic) {
+            bool ducked = enMusic;
+            if (ducked) {
                 musicSource.volume *= 3.0f / 4.0f;
             }
             sfxSource.clip = sfx;
             sfxSource.Play();
             yield return new WaitWhile(() => sfxSource.isPlaying);
-            // Runs even when music is off, which raises the volume by 4/3 without a matching cut.
-            musicSource.volume /= 3.0f / 4.0f;
+            if (ducked) {
+                musicSource.volume /= 3.0f / 4.0f;
+            }
         }
     }
 

@@ -202,9 +202,7 @@ public class PanelScript : MonoBehaviour
                 {
                     heroState++;
                 }
-                // Down uses 31.5 while up uses 31.55, so repeated up/down pairs leave a small
-                // drift in cursor position.
-                HeroCursor.GetComponent<RectTransform>().transform.position += new Vector3(0, -31.5f * down * dum, 0);
+                HeroCursor.GetComponent<RectTransform>().transform.position += new Vector3(0, -31.55f * down * dum, 0);
                 break;
 
             case state.itemMenu:
@@ -217,7 +215,7 @@ public class PanelScript : MonoBehaviour
                 {
                     itemState++;
                 }
-                ItemCursor.GetComponent<RectTransform>().transform.position += new Vector3(0, -31.5f * down * dum, 0);
+                ItemCursor.GetComponent<RectTransform>().transform.position += new Vector3(0, -31.55f * down * dum, 0);
                 break;
         }
 

@@ -117,6 +117,21 @@ public class FightTests
     }
 
     [Fact]
+    public void UpThenDownPutsTheCursorsBackOnTheirRow()
+    {
+        Game.Overworld();
+        PanelScript panel = Game.Fight();
+        Game.Play("press Z");
+        Vector3 hero = panel.HeroCursor.transform.position;
+        Game.Play("press W", "press S");
+        Assert.Equal(hero, panel.HeroCursor.transform.position);
+        Game.Play("press S", "press S", "press Z");
+        Vector3 item = panel.ItemCursor.transform.position;
+        Game.Play("press S", "press W");
+        Assert.Equal(item, panel.ItemCursor.transform.position);
+    }
+
+    [Fact]
     public void AttackHurtsTheEnemyAndTheEnemyStrikesBack()
     {
         Game.Overworld();

@@ -82,6 +82,15 @@ public class LevelTests
     }
 
     [Fact]
+    public void ASoundEffectWithTheMusicOffLeavesTheMusicVolume()
+    {
+        Game.Level(3);
+        Sources[1].volume = 0.5f;
+        Game.OpenChest(3);
+        Assert.Equal(0.5f, Sources[1].volume);
+    }
+
+    [Fact]
     public void UntilTheFourthChestTheCameraScrollsAScreen()
     {
         Game.Level(3);
