@@ -45,6 +45,16 @@ public static class Scenes
         return box;
     }
 
+    static GameObject Player(string name, float x, Transform parent)
+    {
+        GameObject player = Make(name, x, 0f, parent, "Player");
+        Sprite(player, 0.16f, 0.16f);
+        player.AddComponent<Animator>();
+        player.AddComponent<Rigidbody2D>();
+        Box(player, 0.08f, 0.08f);
+        return player;
+    }
+
     static Camera MainCamera(float x, float y, float size, float aspect, Transform parent = null)
     {
         GameObject obj = Make("Main Camera", x, y, parent, "MainCamera");
@@ -84,11 +94,7 @@ public static class Scenes
             new AudioController.audioDict { name = "monster", clip = new AudioClip("monster", 0.4f) }
         };
 
-        GameObject player = Make("Player", -0.4f, 0f, null, "Player");
-        Sprite(player, 0.16f, 0.16f);
-        player.AddComponent<Animator>();
-        player.AddComponent<Rigidbody2D>();
-        Box(player, 0.08f, 0.08f);
+        GameObject player = Player("Player", -0.4f, null);
         PlayerController controller = player.AddComponent<PlayerController>();
         controller.maxSpeed = 0.6f;
         controller.smoothSpeed = 1f;
@@ -189,11 +195,7 @@ public static class Scenes
         audio.encounterSound = new AudioClip("encounter", 1f);
         audio.level = level;
 
-        GameObject player = Make("Player_Overworld", 0f, 0f, level.transform, "Player");
-        Sprite(player, 0.16f, 0.16f);
-        player.AddComponent<Animator>();
-        player.AddComponent<Rigidbody2D>();
-        Box(player, 0.08f, 0.08f);
+        GameObject player = Player("Player_Overworld", 0f, level.transform);
         PlayerControllerOverworld controller = player.AddComponent<PlayerControllerOverworld>();
         controller.speed = 0.6f;
         controller.minDistance = 60;

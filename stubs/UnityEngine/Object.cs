@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -189,23 +188,19 @@ namespace UnityEngine
         public Vector2 anchorMax;
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public class WaitWhile : YieldInstruction
+    public class WaitWhile
     {
         internal Func<bool> predicate;
         public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
     }
 
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
