@@ -59,12 +59,21 @@ public static class Program
                 target.GetType().GetMethod(words[2]).Invoke(target, null);
                 Frames(1);
                 break;
-            case "open" when Engine.FindAny(argument) != null:
-                Engine.FindAny(argument).SetActive(true);
-                Frames(1);
-                break;
-            case "show" when Engine.FindAny(argument) != null:
-                Show(Engine.FindAny(argument), output);
+            case "open" or "show" when words.Length > 1:
+                GameObject found = Engine.FindAny(argument);
+                if (found == null)
+                {
+                    output.WriteLine("no object " + argument);
+                }
+                else if (words[0] == "open")
+                {
+                    found.SetActive(true);
+                    Frames(1);
+                }
+                else
+                {
+                    Show(found, output);
+                }
                 break;
             default:
                 output.WriteLine("commands: hold KEYS SECONDS, press KEY, wait SECONDS, click OBJECT METHOD, open OBJECT, show OBJECT");
