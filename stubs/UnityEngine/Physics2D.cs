@@ -47,7 +47,7 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
         {
             Vector2 unit = direction * (1f / direction.magnitude);
-            return Engine.Live<Collider2D>().Where(c => c.enabled)
+            return Engine.Live<Collider2D>()
                 .Select(c => new RaycastHit2D { collider = c, distance = Entry(c.bounds, origin, unit, distance) })
                 .Where(h => h.distance >= 0f).OrderBy(h => h.distance).ToArray();
         }

@@ -11,7 +11,7 @@ namespace UnityEngine
         public float aspect = 1f;
         public float fieldOfView = 60f;
 
-        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
+        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
 
         internal Bounds view => new Bounds(transform.position, new Vector3(2f * orthographicSize * aspect, 2f * orthographicSize));
 
@@ -45,7 +45,7 @@ namespace UnityEngine
         public Material material = new Material();
         public virtual Bounds bounds => new Bounds(transform.position, new Vector3(0f, 0f));
 
-        public bool isVisible => enabled && gameObject.activeInHierarchy && gameObject.scene != null && Engine.Live<Camera>().Any(c => c.enabled && c.view.Intersects(bounds));
+        public bool isVisible => enabled && gameObject.activeInHierarchy && gameObject.scene != null && Engine.Live<Camera>().Any(c => c.view.Intersects(bounds));
     }
 
     public class SpriteRenderer : Renderer
@@ -104,7 +104,7 @@ namespace UnityEngine
 
         internal void Step()
         {
-            if (enabled && left > 0f && (left -= Time.deltaTime) <= 0f)
+            if (left > 0f && (left -= Time.deltaTime) <= 0f)
             {
                 Next();
             }
@@ -159,7 +159,7 @@ namespace UnityEngine
 
         internal void Step()
         {
-            if (isPlaying && enabled && (time += Time.deltaTime) >= clip.length)
+            if (isPlaying && (time += Time.deltaTime) >= clip.length)
             {
                 if (loop)
                 {
