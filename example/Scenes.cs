@@ -75,8 +75,9 @@ public static class Scenes
 
     static void MainMenu()
     {
-        Make("Main", 0f, 0f).AddComponent<MenuScript>();
-        Make("Controls", 0f, 0f).AddComponent<ControlsMenuScript>().gameObject.SetActive(false);
+        Transform canvas = Make("Canvas", 0f, 0f).transform;
+        Make("Main", 0f, 0f, canvas).AddComponent<MenuScript>();
+        Make("Controls", 0f, 0f, canvas).AddComponent<ControlsMenuScript>().gameObject.SetActive(false);
     }
 
     static void Level()

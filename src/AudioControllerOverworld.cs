@@ -53,8 +53,9 @@ public class AudioControllerOverworld : MonoBehaviour
         Camera.main.fieldOfView = prevFOV;
         Debug.Log("back 2");
         musicSource.Stop();
-        // Time is set after Stop, so playback only resumes from here once OnEnable or another Play
-        // runs.
+        // The overworld clip goes back before its time is set; time is set after Stop, so playback
+        // only resumes from here once OnEnable or another Play runs.
+        musicSource.clip = musicSound;
         musicSource.time = prevTime;
     }
 

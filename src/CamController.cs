@@ -83,6 +83,9 @@ public class CamController : MonoBehaviour
                 StartCoroutine(LerpFromTo(transform.position, transform.position + new Vector3(-width, 0, 0), width / height));
             } else if (Player.transform.position.x > transform.position.x + width / 2) {
                 StartCoroutine(LerpFromTo(transform.position, transform.position + new Vector3(width, 0, 0), width / height));
+            } else {
+                // Unseen but still inside this screen: no slide starts, so control stays on.
+                return;
             }
             // Player control is turned off during the slide and turned back on by LerpFromTo.
             Player.GetComponent<PlayerController>().enabled = false;

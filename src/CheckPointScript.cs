@@ -16,11 +16,11 @@ public class CheckPointScript : MonoBehaviour
 
     void OnTriggerEnter2D (Collider2D collision) {
         if (collision.tag == "Player") {
-            // Only the player advances the enemy index, but any collider triggers the encounter
-            // and destroys the checkpoint.
+            // Only the player advances the enemy index, triggers the encounter and uses up the
+            // checkpoint.
             GameObject.Find("Level2").GetComponent<OverworldManager>().currentEnemy++;
+            GameObject.Find("Player_Overworld").GetComponent<PlayerControllerOverworld>().encounter();
+            Destroy(gameObject);
         }
-        GameObject.Find("Player_Overworld").GetComponent<PlayerControllerOverworld>().encounter();
-        Destroy(gameObject);
     }
 }

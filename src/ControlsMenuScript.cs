@@ -3,8 +3,9 @@ using UnityEngine;
 public class ControlsMenuScript : MonoBehaviour
 {
     public void goBack() {
-        // Find never returns inactive objects, so "Main" has to be active already or this throws.
-        GameObject.Find("Main").SetActive(true);
+        // "Main" is the sibling panel hidden while this one shows; Transform.Find also finds inactive
+        // children.
+        transform.parent.Find("Main").gameObject.SetActive(true);
         gameObject.SetActive(false);
     }
 }

@@ -26,6 +26,7 @@ public class PanelScript : MonoBehaviour
     public Image healthBar;
     private float health;
     private float maxHealth;
+    private int healthUpdates;
     /// <summary>
     /// Scales cursor steps by 640/480, about 1.333, so one menu row moves 31.55 * 1.333, roughly 42
     /// units.
@@ -306,7 +307,8 @@ public class PanelScript : MonoBehaviour
                 break;
 
             case itemMenuState.speed:
-                if (potionCount[2] > 0)
+                // Refused for enemy 3, like Run in the hero menu.
+                if (potionCount[2] > 0 && currentEnemy != 3)
                 {
                     upperState = state.busy;
                     HeroMenu.SetActive(false);
@@ -334,7 +336,7 @@ public class PanelScript : MonoBehaviour
                     Enemy.GetComponent<MonsterFightScript>().setPoisoned();
                     Camera.main.GetComponent<AudioControllerFight>().playSFX(AudioControllerFight.soundsMap["poison"]);
                     // Poison damage is applied once right away; the enemy still takes its turn
-                    // afterwards.
+                    // afterwards unless that killed it.
                     Enemy.GetComponent<MonsterFightScript>().getPoisonHurt();
                     potionCount[3]--;
 
@@ -426,6 +428,8 @@ public class PanelScript : MonoBehaviour
         Camera.main.GetComponent<AudioControllerFight>().playSFX(AudioControllerFight.soundsMap["magic"]);
 
         StartCoroutine(UpdateHealth());
+        // Gives the Heal trigger time to enter its state before polling, as Attack does.
+        yield return new WaitForSeconds(0.1f);
 
         // Waits out the Heal animation before the enemy responds.
         while (Hero.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Heal"))
@@ -455,6 +459,8 @@ public class PanelScript : MonoBehaviour
 
     IEnumerator UpdateHealth()
     {
+        // A newer update takes the bar over, so two never step it in opposite directions.
+        int update = ++healthUpdates;
         health = Hero.GetComponent<PlayerFightController>().health;
         float fill = health / maxHealth;
 
@@ -468,7 +474,7 @@ public class PanelScript : MonoBehaviour
             dir *= -1;
         }
 
-        while (healthBar.fillAmount != fill)
+        while (healthBar.fillAmount != fill && update == healthUpdates)
         {
             healthBar.fillAmount += .01f*dir;
             healthBar.fillAmount = Mathf.Round(healthBar.fillAmount * 100f) / 100f;
@@ -513,6 +519,12 @@ public class PanelScript : MonoBehaviour
     IEnumerator EnemyAttack()
     {
         yield return new WaitForSeconds(0.8f);
+        // A dead enemy, killed by poison meanwhile, takes no turn; its death set busy and started
+        // Victory.
+        if (Enemy.GetComponent<MonsterFightScript>().health <= 0)
+        {
+            yield break;
+        }
 
         Vector3 targetPos = new Vector3(Enemy.transform.position.x + 25, Enemy.transform.position.y, Enemy.transform.position.z);
         // Lunges 25 units right at 150 units per second, then hits the hero.

@@ -298,6 +298,8 @@ public class PlayerController : MonoBehaviour
                     movementState = movementStates.disabled;
                     gameObject.GetComponent<SpriteRenderer>().sprite = achievementSprite;
                     hit.collider.GetComponent<ChestController>().activate();
+                    // Clears a knockback cut short here, as reboundMovement no longer runs.
+                    GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                     // Control returns after 1.2 s; Delay decides which movement state follows.
                     StartCoroutine(Delay(1.2f));
                 }

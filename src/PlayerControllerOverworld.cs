@@ -21,13 +21,14 @@ public class PlayerControllerOverworld : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        int prevDistance = distance;
         if (canMove){
             basicMovement();
         }
-        // Checked every frame, but only when distance is a multiple of 10 and above a roll in
-        // [minDistance, maxDistance). An encounter becomes likelier as distance grows past
-        // minDistance.
-        if (Random.Range(minDistance, maxDistance) < distance && (distance % 10) == 0)
+        // Rolled only on a step that brings distance to a multiple of 10, and fires when distance
+        // is above a roll in [minDistance, maxDistance). An encounter becomes likelier as
+        // distance grows past minDistance.
+        if (distance > prevDistance && Random.Range(minDistance, maxDistance) < distance && (distance % 10) == 0)
         {
             encounter();
         }

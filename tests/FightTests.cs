@@ -20,6 +20,9 @@ public class FightTests
         AudioSource music = Game.Get<AudioControllerOverworld>("Main Camera").musicSource;
         Game.Play("hold W 0.5", "hold A 0.5");
         Assert.True(player.transform.position.y > 0.1f && player.transform.position.x < -0.1f);
+        Game.Play("hold S 0.17", "wait 1");
+        Assert.Equal(70, player.distance);
+        Assert.True(player.canMove);
         for (int i = 0; i < 20 && player.canMove; i++)
         {
             Game.Play("hold S 0.1");
@@ -48,6 +51,13 @@ public class FightTests
     public void ACheckpointMovesToTheNextEnemyAndStartsItsFight()
     {
         OverworldManager level = Game.Overworld();
+        GameObject wanderer = new GameObject("Wanderer");
+        wanderer.AddComponent<BoxCollider2D>().size = new Vector2(0.08f, 0.08f);
+        wanderer.AddComponent<Rigidbody2D>();
+        wanderer.transform.position = new Vector3(0.5f, 0f, 0f);
+        Game.Play("wait 0.1");
+        Assert.NotNull(GameObject.Find("CheckPoint 1"));
+        Assert.True(Game.Get<PlayerControllerOverworld>("Player_Overworld").canMove);
         Game.Play("hold D 1");
         Assert.Equal(1, level.currentEnemy);
         Assert.Null(GameObject.Find("CheckPoint 1"));
@@ -137,6 +147,7 @@ public class FightTests
         Game.Overworld();
         PanelScript panel = Game.Fight();
         Hero.defense = 0;
+        Enemy.health = 30;
         int enemyHealth = Enemy.health, heroHealth = Hero.health;
         float bar = panel.healthBar.fillAmount;
         Game.Play("press Z", "press Z", "wait 0.2");
@@ -182,12 +193,16 @@ public class FightTests
     public void PotionsHealToFullAndDoubleAttackUntilUsedUp()
     {
         OverworldManager level = Game.Overworld();
+        level.health = 5;
         PanelScript panel = Game.Fight();
-        Hero.health = 10;
+        Hero.defense = 0;
         Game.Play("press Z", "press S", "press S", "press Z", "press Z", "wait 0.1");
         Assert.Equal(110, Hero.health);
         Assert.Equal(1, level.potionCount[0]);
-        Game.Play("wait 3", "press Z", "press Z", "press S", "press Z", "wait 0.1");
+        Game.Play("wait 3");
+        Assert.True(Hero.health < 110);
+        Assert.Equal(Mathf.Round(Hero.health / 110f * 100f) / 100f, panel.healthBar.fillAmount);
+        Game.Play("press Z", "press Z", "press S", "press Z", "wait 0.1");
         Assert.Equal(30, Hero.attack);
         Assert.Equal(0, level.potionCount[1]);
         Assert.Equal(Color.gray, panel.ItemMenu.transform.Find("Attack").GetComponent<Text>().color);
@@ -220,6 +235,14 @@ public class FightTests
         Assert.Single(Object.FindObjectsOfType<DamageMarkerController>());
         Game.Play("wait 3", "press Z", "press W", "press W", "press Z", "wait 1.2");
         Assert.Equal(2, Object.FindObjectsOfType<DamageMarkerController>().Length);
+
+        Game.Overworld();
+        PanelScript panel = Game.Fight();
+        Enemy.health = 1;
+        Random.InitState(0);
+        Game.Play("press Z", "press S", "press S", "press Z", "press W", "press Z", "wait 1.4");
+        Assert.True(Enemy.health <= 0 && panel.victory.activeSelf);
+        Assert.Equal(200f, Enemy.transform.position.x);
     }
 
     [Fact]
@@ -246,6 +269,10 @@ public class FightTests
         Game.Play("press Z", "press W", "press Z", "wait 1");
         Assert.True(Fighting);
         Assert.Equal(PanelScript.state.heroMenu, panel.upperState);
+        level.potionCount[2] = 1;
+        Game.Play("press W", "press Z", "press S", "press S", "press Z", "wait 1");
+        Assert.True(Fighting);
+        Assert.Equal(1, level.potionCount[2]);
     }
 
     [Fact]

@@ -31,6 +31,7 @@ public class MenuTests
         Program.Start();
         Assert.False(Engine.FindAny("Controls").activeSelf);
         Game.Play("open Controls");
+        Engine.FindAny("Main").SetActive(false);
         Assert.True(Engine.FindAny("Controls").activeSelf);
         Game.Play("click Controls goBack");
         Assert.False(Engine.FindAny("Controls").activeSelf);
