@@ -66,10 +66,10 @@ public class MainScript : MonoBehaviour
     }
 
     public void gameOver() {
-        StartCoroutine(gameOvert());
+        StartCoroutine(GameOver());
     }
 
-    public IEnumerator gameOvert() {
+    public IEnumerator GameOver() {
         yield return new WaitForSeconds(3.0f);
         SceneManager.LoadScene("MainMenu");
     }
